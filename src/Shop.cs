@@ -105,6 +105,7 @@ public class Shop : MonoBehaviour
 	{
 		if (id.Equals(this.removeAds))
 		{
+			PlayerPrefs.SetInt(GameConstants.removeAds,1);
 			this.removeAdsButton.SetActive(false);
 			Debug.Log("Remove Ads Purchased");
 		}

@@ -1,5 +1,4 @@
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -38,27 +37,13 @@ public abstract class EngineTest : IDisposable
 		return text;
 	}
 
+	protected int Count(string text) => Printed().Split(text).Length - 1;
+
 	protected static void Run(float seconds)
 	{
 		for (int frame = (int)Math.Round(seconds / Frame); frame > 0; frame--)
 		{
 			Engine.RunFrame(Frame);
 		}
-	}
-
-	/// <summary>A SoundManager with a source for each of its fields, enabled once they are set.</summary>
-	protected static SoundManager MakeSoundManager()
-	{
-		GameObject obj = new GameObject("SoundManager");
-		obj.SetActive(false);
-		SoundManager sound = obj.AddComponent<SoundManager>();
-		foreach (FieldInfo field in typeof(SoundManager).GetFields().Where(f => f.FieldType == typeof(AudioSource)))
-		{
-			GameObject source = new GameObject(field.Name);
-			source.transform.parent = obj.transform;
-			field.SetValue(sound, source.AddComponent<AudioSource>());
-		}
-		obj.SetActive(true);
-		return sound;
 	}
 }

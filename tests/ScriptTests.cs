@@ -7,7 +7,8 @@ public class ScriptTests : EngineTest
 	public void SoundManagerLoadsTheVolumesAndPlaysEachSourceAtItsVolume()
 	{
 		PlayerPrefs.SetFloat("SoundVolume", 0.5f);
-		SoundManager sound = MakeSoundManager();
+		SoundManager sound = new Scene()["SoundManager"].GetComponent<SoundManager>();
+		Printed();
 		Assert.Equal(0.5f, sound.SoundVolume);
 		Assert.Equal(0.4f, PlayerPrefs.GetFloat("MusicVolume", 0f));
 		Assert.Equal(0.4f, sound.mainMenu.volume);
@@ -15,7 +16,7 @@ public class ScriptTests : EngineTest
 		SoundManager.SetMusic(SoundManager.Music.SelectionScreen, SoundManager.MusicState.Play);
 		SoundManager.SetAmbiance(SoundManager.Ambiance.Chopper, SoundManager.MusicState.Play);
 		SoundManager.PlayFX(SoundManager.FX.Coin);
-		Assert.Equal("selectionScreen: plays at volume 0.4\nchopperAmbiance: plays at volume 0.4\ncoin: plays at volume 0.5\n", Printed());
+		Assert.Equal("selectionScreenAudio: plays at volume 0.4\nchopperAmbianceAudio: plays at volume 0.4\ncoinAudio: plays at volume 0.5\n", Printed());
 
 		SoundManager.SetMusic(SoundManager.Music.GamePlay, SoundManager.MusicState.Play);
 		string track = Printed().Split(':')[0];
