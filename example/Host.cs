@@ -59,6 +59,7 @@ public class Host
 				{
 					Engine.RunFrame(Frame);
 				}
+				Console.WriteLine("time scale " + Time.timeScale);
 				return;
 			case "key":
 				Input.heldKeys.Add(Enum.Parse<KeyCode>(words[1]));
@@ -111,7 +112,8 @@ public class Host
 
 	GameObject Find(string name)
 	{
-		return scene[name] ?? throw new ArgumentException("no object named " + name);
+		GameObject obj = scene[name];
+		return obj ? obj : throw new ArgumentException("no object named " + name);
 	}
 
 	/// <summary>A word as a parameter's type: a number, a bool, a string, an enum's name, or an object's name.</summary>

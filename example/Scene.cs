@@ -1,11 +1,15 @@
 using System.Reflection;
+using CnControls;
+using Examples.Scenes.TouchpadCamera;
 using UI.Pagination;
 using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The menu scene, built in code as a scene file would hold it, every object with a unique name.
-/// At the start only the sound, session, screen manager and main menu objects are active.
+/// The scene, built in code as a scene file would hold it, every object with a unique name.
+/// At the start only the sound, session, screen manager and main menu objects are active, with
+/// the gameplay part of a level: the player, and an enemy and a wall in front of the bullet, which
+/// is inactive until it is fired.
 /// </summary>
 public class Scene
 {
@@ -85,7 +89,38 @@ public class Scene
 		screens.mainMenu = mainMenuObject;
 		screens.levelSelection = levelObject;
 
-		foreach (string name in new[] { "SoundManager", "SessionManager", "ScreenManager", "MainMenu" })
+		GameObject player = Add("Player", null, false);
+		WeaponBehavior weapon = player.AddComponent<WeaponBehavior>();
+		weapon.ammo = 10;
+		weapon.bulletsLeft = 5;
+		player.AddComponent<FPSPlayer>().WeaponBehaviorComponent = weapon;
+		InputControl input = player.AddComponent<InputControl>();
+		input.joystickValue = Add<SimpleJoystick>("Joystick", player);
+		input.rc = Add<RotateCamera>("PlayerCamera", player);
+		input.mainCamera = input.rc.gameObject;
+		input.maxWeaponsAllowed = 4;
+
+		GameObject bulletObject = Add("Bullet", null, false);
+		Bullet bullet = bulletObject.AddComponent<Bullet>();
+		Add<MeshRenderer>("BulletMesh", bulletObject);
+		Add<Camera>("BulletCamera", bulletObject);
+		bulletObject.AddComponent<Rigidbody>();
+		bulletObject.AddComponent<Animation>();
+		bulletObject.AddComponent<BoxCollider>().enabled = false;
+		bullet.damageAmt = 40f;
+		bullet.camStopDistance = 5f;
+
+		GameObject enemy = Add("Enemy", null);
+		enemy.tag = "Flesh";
+		enemy.transform.position = new Vector3(0f, 0f, 30f);
+		enemy.AddComponent<BoxCollider>();
+		enemy.AddComponent<DamageManager>();
+		GameObject wall = Add("Wall", null);
+		wall.tag = "Wall";
+		wall.transform.position = new Vector3(0f, 0f, 20f);
+		wall.AddComponent<BoxCollider>();
+
+		foreach (string name in new[] { "SoundManager", "SessionManager", "ScreenManager", "MainMenu", "Player" })
 		{
 			objects[name].SetActive(true);
 		}

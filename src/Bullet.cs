@@ -170,6 +170,12 @@ public class Bullet : MonoBehaviour {
 		iTween.ValueTo (transform.gameObject, iTween.Hash ("from", 0.3f,"to", 1, "delay", 1.4f, "time", 0.05f, "onupdate", "f1", "ignoretimescale", true));
 	}
 
+	// Receives each value of the time scale tweens in TargetHit.
+	public void f1(float value)
+	{
+		Time.timeScale = value;
+	}
+
 	public void OnAnimationCompleteEvent(int state)
 	{
 		if(state == 1){
