@@ -7,9 +7,9 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The scene, built in code as a scene file would hold it, every object with a unique name.
-/// At the start only the sound, session, screen manager and main menu objects are active, with
-/// the gameplay part of a level: the player, and an enemy and a wall in front of the bullet, which
-/// is inactive until it is fired.
+/// At the start the sound, session, screen manager and main menu objects are active, as a first
+/// screen, with the gameplay part of a level: the player, an enemy and a wall. The bullet is
+/// inactive until it is fired.
 /// </summary>
 public class Scene
 {
