@@ -64,7 +64,8 @@ public class Bullet : MonoBehaviour {
 		bulletMesh = transform.GetChild (0).gameObject;
 		Physics.IgnoreLayerCollision (11, 26);
 		speed = bulletSpeed;
-		// Slow motion lasts until the second tween in TargetHit brings the time scale back to 1.
+		// Slow motion lasts until the second tween in TargetHit brings the time scale back to 1,
+		// or on a miss until OnDestroy does.
 		Time.timeScale = 0.3f;
 	}
 	
@@ -197,9 +198,11 @@ public class Bullet : MonoBehaviour {
 
 	void OnDestroy()
 	{
-		// isTargetHit keeps TargetHit from running twice.
+		// isTargetHit keeps TargetHit from running twice. On a miss the tweens that TargetHit starts
+		// end with this object, so the time scale is set back here.
 		if (!isTargetHit && target) {
 			TargetHit (target);
+			Time.timeScale = 1f;
 		}
 		if (OnBulletDestroy_Event != null) {
 			OnBulletDestroy_Event ();

@@ -143,9 +143,8 @@ public class InputControl : MonoBehaviour
     {
         if(value.Equals("Down"))
         {
-            // With no ammo and no loaded bullets the fire button acts as melee. The check runs
-            // again on release, so if ammo changes between press and release the wrong flag may be
-            // left set.
+            // With no ammo and no loaded bullets the fire button acts as melee. Release clears
+            // whichever flag the press set.
             if(FPSPlayerComponent.WeaponBehaviorComponent.ammo == 0 && 
                 FPSPlayerComponent.WeaponBehaviorComponent.bulletsLeft == 0)
                 meleePress = true;
@@ -154,8 +153,7 @@ public class InputControl : MonoBehaviour
         }
         if(value.Equals("Up"))
         {
-            if(FPSPlayerComponent.WeaponBehaviorComponent.ammo == 0 && 
-                FPSPlayerComponent.WeaponBehaviorComponent.bulletsLeft == 0)
+            if(meleePress)
                 meleePress = false;
             else
                 fireWeapon_now = false;
@@ -529,14 +527,14 @@ public class InputControl : MonoBehaviour
 				
                 if(joystickValue.verticalJoyStick_Movement > 0.3F && !joystickValue.joystickUp){
                     moveForward("Down");
-                    sprintState("Up");
+                    sprintHold = false;
                 }
                 else
                     moveForward("Up");
 				
                 // This runs after the forward check, which already released sprint, so sprint
-                // turns on only when the stick is pushed past 0.8; the release in
-                // sprintState("Down") also re-presses forward.
+                // turns on only when the stick is pushed past 0.8; sprintState("Down") also
+                // presses forward.
                 if(joystickValue.verticalJoyStick_Movement > 0.8F && !joystickValue.joystickUp){
                     sprintState("Down");
                 }

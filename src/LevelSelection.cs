@@ -198,10 +198,14 @@ public class LevelSelection : MonoBehaviour
             {
                 DisableALLExceptPlayButton();
             }
-            // Index 19 is the only level that switches on free mode.
+            // Index 19 is the only level that switches on free mode; any other level switches it off.
             if (levelNo == 19)
             {
                 SessionManager.isFreeMode = true;
+            }
+            else
+            {
+                SessionManager.isFreeMode = false;
             }
         }
         else

@@ -77,12 +77,13 @@ public class GameplayTests : EngineTest
 	}
 
 	[Fact]
-	public void AMissDestroysTheBulletAndTheTargetStillTakesTheDamage()
+	public void AMissDestroysTheBulletDamagesTheTargetAndEndsTheSlowMotion()
 	{
 		Fire();
 		host.Run("Bullet OnTriggerEnter Wall");
 		Assert.False(host.scene["Bullet"]);
 		Assert.Equal(60f, Hp);
+		Assert.Equal(1f, Time.timeScale);
 	}
 
 	[Fact]
@@ -106,9 +107,10 @@ public class GameplayTests : EngineTest
 		Assert.True(Input.fireHold);
 		host.Run("set Player restarting true");
 		Assert.False(Input.fireHold);
-		host.Run("Player fireWeapon Up");
 		host.Run("set Player ammo 0");
 		host.Run("set Player bulletsLeft 0");
+		host.Run("Player fireWeapon Up");
+		Assert.False(Input.fireWeapon_now);
 		host.Run("Player fireWeapon Down");
 		Assert.True(Input.meleePress);
 		Assert.False(Input.fireWeapon_now);
@@ -121,6 +123,7 @@ public class GameplayTests : EngineTest
 		host.Run("set Joystick horizontalJoyStick_Movement -0.15");
 		host.Run("set Joystick verticalJoyStick_Movement 0.5");
 		Assert.False(Input.leftHold || Input.sprintHold);
+		Assert.True(Input.forwardHold);
 
 		host.Run("set Joystick horizontalJoyStick_Movement 0.25");
 		host.Run("set Joystick verticalJoyStick_Movement 0.9");

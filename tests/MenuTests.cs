@@ -120,6 +120,8 @@ public class MenuTests : EngineTest
 		Assert.Equal("720", Levels.coinText.text);
 		Assert.Equal("sniper3", Levels.recommendedWeapon.sprite.name);
 		Assert.True(SessionManager.isFreeMode && Levels.coinText.enabled && Levels.recommendedWeapon.enabled);
+		Levels.StartIt(0);
+		Assert.False(SessionManager.isFreeMode);
 	}
 
 	[Fact]
