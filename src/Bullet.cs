@@ -167,12 +167,12 @@ public class Bullet : MonoBehaviour {
 		}
 		// Both tweens ignore the time scale, since time here runs near zero. The first drops the
 		// scale to 0.01 over 0.3 s. The second raises it to 1 after a 1.4 s delay.
-		iTween.ValueTo (transform.gameObject, iTween.Hash ("from", Time.timeScale, "to", 0.01f, "time", 0.3f, "onupdate", "f1", "ignoretimescale", true));
-		iTween.ValueTo (transform.gameObject, iTween.Hash ("from", 0.3f,"to", 1, "delay", 1.4f, "time", 0.05f, "onupdate", "f1", "ignoretimescale", true));
+		iTween.ValueTo (transform.gameObject, iTween.Hash ("from", Time.timeScale, "to", 0.01f, "time", 0.3f, "onupdate", "SetTimeScale", "ignoretimescale", true));
+		iTween.ValueTo (transform.gameObject, iTween.Hash ("from", 0.3f,"to", 1, "delay", 1.4f, "time", 0.05f, "onupdate", "SetTimeScale", "ignoretimescale", true));
 	}
 
 	// Receives each value of the time scale tweens in TargetHit.
-	public void f1(float value)
+	public void SetTimeScale(float value)
 	{
 		Time.timeScale = value;
 	}
