@@ -16,7 +16,7 @@ public class Shop : MonoBehaviour
     public Text healthPacksText;
     private int TotalCoins;
     private int noOfHealthPacks;
-    private string name;
+    private string buttonName;
 
     private string prefix = "com.pelderix.us.army.commando.survival.";
     private string removeAds = "com.pelderix.us.army.commando.survival.remove_ads";
@@ -159,23 +159,23 @@ public class Shop : MonoBehaviour
 	public void BuyHealthPackButtonUp(GameObject obj)
 	{
 		SoundManager.PlayFX (SoundManager.FX.ButtonClick);
-		this.name = obj.name;
+		this.buttonName = obj.name;
 
 		int healthPacksToBuy = -1;
 		int cost = -1;
 
 		// The tier comes from the last character of the button's name; for example a name ending
 		// in "3" buys 8 packs for 2200 coins.
-		if (this.name.EndsWith("1")) {
+		if (this.buttonName.EndsWith("1")) {
 			healthPacksToBuy = 1;
 			cost = 300;		
-		}else if (this.name.EndsWith("2")) {
+		}else if (this.buttonName.EndsWith("2")) {
 			healthPacksToBuy = 3;
 			cost = 800;		
-		}else if (this.name.EndsWith("3")) {
+		}else if (this.buttonName.EndsWith("3")) {
 			healthPacksToBuy = 8;
 			cost = 2200;		
-		}else if (this.name.EndsWith("4")) {
+		}else if (this.buttonName.EndsWith("4")) {
 			healthPacksToBuy = 12;
 			cost = 3000;		
 		}
