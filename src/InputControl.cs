@@ -174,13 +174,13 @@ public class InputControl : MonoBehaviour
         }
     }
 
-    public void jumpButton_State(string temp)
+    public void jumpButton_State(string value)
     {
-        if(temp.Equals("Down"))
+        if(value.Equals("Down"))
         {
             jumpPress = true; jumpHold = true;
         }
-        if(temp.Equals("Up"))
+        if(value.Equals("Up"))
         {
             jumpPress = false; jumpHold = false;
         }
@@ -340,9 +340,9 @@ public class InputControl : MonoBehaviour
     /// Sets exactly one selection flag, chosen by the slot number. Values outside 0 to 10 leave all
     /// flags unchanged.
     /// </summary>
-    private void selectWeapon(int temp)
+    private void selectWeapon(int slot)
     {
-        switch (temp)
+        switch (slot)
         {
             case 0:
                 selectWeap0Press = true;
@@ -646,8 +646,6 @@ public class InputControl : MonoBehaviour
 		// Squares the stick value while keeping its sign, scaled by frame time so turn speed is
 		// frame-rate independent; at 60 fps (smoothDeltaTime about 1/60) an input of 0.5 gives
 		// 0.25 * 0.5 * 2 * 1 = 0.25, and an input of 1 gives 1.
-		var result = 0.25f * input * (Mathf.Abs(input) * 4f) * Time.smoothDeltaTime * 60f;
-
-		return result;
+		return 0.25f * input * (Mathf.Abs(input) * 4f) * Time.smoothDeltaTime * 60f;
 	}
 }
