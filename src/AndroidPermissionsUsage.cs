@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public class AndroidPermissionsUsage
@@ -55,10 +54,10 @@ public class AndroidPermissionsUsage
 
 	private void AskForGrantPermissions()
 	{
-		AndroidPermissionsManager.RequestPermission(permissionNames, new AndroidPermissionCallback(new Action<string>((grantedPermission) => {
+		AndroidPermissionsManager.RequestPermission(permissionNames, new AndroidPermissionCallback((grantedPermission) => {
 			Debug.Log("permissions granted");
-		}), new Action<string>((deniedPermission) => {
+		}, (deniedPermission) => {
 			Debug.Log("permissions denied");
-		})));
+		}));
 	}
 }
