@@ -130,7 +130,7 @@ public class Bullet : MonoBehaviour {
 
 	private UnscaledTimer CreateUnscaledTimer(float delay_)
 	{
-		GameObject timerObj = (GameObject)Instantiate (prefab_unscaledTimer,  Vector3.zero, Quaternion.identity);
+		GameObject timerObj = Instantiate (prefab_unscaledTimer,  Vector3.zero, Quaternion.identity);
 		timerObj.transform.parent = transform;
 		UnscaledTimer timer = (UnscaledTimer)timerObj.GetComponent ("UnscaledTimer");
 		timer.SetTimeDuration (delay_);

@@ -45,11 +45,11 @@ namespace UnityEngine
 		}
 
 		/// <summary>Copies a GameObject with its components and children.</summary>
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{
-			GameObject copy = ((GameObject)original).Copy(null);
+			GameObject copy = (original as GameObject).Copy(null);
 			copy.transform.position = position;
-			return copy;
+			return copy as T;
 		}
 
 		internal Object Clone() => (Object)MemberwiseClone();
