@@ -198,7 +198,8 @@ public class LevelSelection : MonoBehaviour
             {
                 DisableALLExceptPlayButton();
             }
-            // Index 19 is the only level that switches on free mode; any other level switches it off.
+            // Index 19 is the only level that switches on free mode; any other level switches it
+            // off.
             if (levelNo == 19)
             {
                 SessionManager.isFreeMode = true;
